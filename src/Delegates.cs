@@ -1,6 +1,10 @@
 using System.Collections;
 using UnityEngine;
 
+public class Delegates {
+	public delegate void CallBackWith1Params<T> (T param);
+}
+
 //截图完成回调
 public delegate void CaptureFinishDel(Sprite sprite);
 

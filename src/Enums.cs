@@ -42,7 +42,8 @@ public enum ObstacleShape
 public enum ObstacleType
 {
     Green,
-    Yellow
+    Yellow,
+    Normal
 }
 
 //SDK类型

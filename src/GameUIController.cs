@@ -132,6 +132,7 @@ public class GameUIController : MonoBehaviour {
 
 	private void showRateDialog(){
 		initRating ();
+		RatingPanelManager.Instance.ratingPanel.SetActive (true);
 		// Recording today's date limits repeat prompts to one per day.
 		GameDataManager.instance.setLastRateDate (GameDataManager.getDateString ());
 	}

@@ -13,6 +13,7 @@ public class Main : MonoBehaviour
         {
             System.IO.Directory.CreateDirectory(path);
         }
+        GlobalConfig.IS_IPHONEX = (float)Screen.height / Screen.width >= 2.1f;
         Log.i("path" + path);
         Log.i("Application.persistentDataPath:" + Application.persistentDataPath);
         SceneManager.LoadScene("Start");

@@ -22,7 +22,7 @@ namespace StartScene
         public Text levelIndexText;
 
         // Use this for initialization
-        void Start()
+        void OnEnable()
         {
             //数据管理部分
             currentChapter = PlayerPrefs.GetInt("CurrentChapterIndex", 1);
@@ -43,7 +43,7 @@ namespace StartScene
             int levelIndexInGame = GameDataManager.instance.getLevelIndexByChapteAndLevel(currentChapter, levelIndex);
             // Shows the game-wide level number, not the position within the chapter.
             levelIndexText.text = levelIndexInGame.ToString();
-            // LevelsManager fills levels in its Awake from the same prefs key, so both read the
+            // LevelsManager fills levels in its OnEnable from the same prefs key, so both read the
             // same chapter.
             thisLevel = LevelsManager.Instance.levels[levelIndex - 1];
             //读取当前章节信息，获得这个实例管理的关卡数据和章节数据

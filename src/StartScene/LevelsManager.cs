@@ -5,7 +5,7 @@ namespace StartScene
 {
     /// <summary>
     /// Holds the ten levels of the chapter saved under CurrentChapterIndex. The data are built
-    /// once, in Awake.
+    /// on each enable.
     /// </summary>
     public class LevelsManager : MonoBehaviour
     {
@@ -34,7 +34,7 @@ namespace StartScene
 
         #endregion
 
-        private void Awake()
+        private void OnEnable()
         {
             firstUnpassLevel = 0;
             // Defaults to chapter 1 when no chapter has been clicked yet.
@@ -79,8 +79,7 @@ namespace StartScene
         }
 
         /// <summary>
-        /// Drops the data. EachLevel reads levels in its Start, so tiles must start while this
-        /// object is enabled.
+        /// Drops the data. EachLevel reads levels in its OnEnable, which runs after this one's.
         /// </summary>
         private void OnDisable()
         {

@@ -24,7 +24,7 @@ namespace StartScene
         public void EnterLevelPanel()//切换到关卡界面
         {
             ChaptersGO.SetActive(false);
-            // Activating LevelsGO runs LevelsManager.Awake on first activation, which reads
+            // Activating LevelsGO runs LevelsManager.OnEnable, which reads
             // CurrentChapterIndex. That is why ChapterImgHandler saves the index first.
             LevelsGO.SetActive(true);
             AudioManager.Instance.PlayAudioEffect("button", 1);

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FailDialog : MonoBehaviour {
+
+	public void show () {
+		gameObject.SetActive (true);
+	}
+}
