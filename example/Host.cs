@@ -45,6 +45,7 @@ public static class Host
         // Runs the level previews through to the end when the helper is in the scene.
         for (int frames = 0; Scenes.screenshots && Object.FindObjectOfType<ScreenShotHelper>() != null
             && ScreenShotHelper.level <= ScreenShotHelper.lastLevel && frames < 60 * 60 * 2; frames++) Engine.Frame();
+        Settle();
     }
 
     /// <summary>Runs a frame, and more while a scene has just loaded, so the new scene has started.</summary>
@@ -178,9 +179,10 @@ public static class Host
             var fields = type.GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.DeclaringType != typeof(Behaviour))
                 .Select(f => f.Name + "=" + Format(f.GetValue(c)));
             var properties = type.Assembly != typeof(Object).Assembly ? Enumerable.Empty<string>()
-                : type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Where(p => p.CanRead && p.GetIndexParameters().Length == 0)
+                : type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.DeclaringType.IsSubclassOf(typeof(Component)) && p.DeclaringType != typeof(Behaviour))
                     .Select(p => p.Name + "=" + Format(p.GetValue(c)));
-            Console.WriteLine("  " + type.Name + " " + string.Join(" ", fields.Concat(properties)));
+            string disabled = c is Behaviour b && !b.enabled ? " (disabled)" : "";
+            Console.WriteLine("  " + type.Name + disabled + " " + string.Join(" ", fields.Concat(properties)));
         }
     }
 
@@ -194,7 +196,7 @@ public static class Host
             case Object o: return o == null ? "null" : o.name;
             case float f: return f.ToString("0.###", Inv);
             case string text: return "\"" + text + "\"";
-            case Array array: return "[" + string.Join(", ", array.Cast<object>().Select(Format)) + "]";
+            case IList list: return "[" + string.Join(", ", list.Cast<object>().Select(Format)) + "]";
             default: return Convert.ToString(value, Inv);
         }
     }

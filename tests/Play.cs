@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -16,14 +17,14 @@ public abstract class Play : IDisposable
     protected readonly string data = Path.Combine(Path.GetTempPath(), "drawline-tests", Guid.NewGuid().ToString("N"));
     readonly TextWriter stdout = Console.Out, stderr = Console.Error;
 
+    static readonly (FieldInfo field, object value)[] launch = typeof(GameController).Assembly.GetTypes()
+        .Where(t => !t.ContainsGenericParameters)
+        .SelectMany(t => { RuntimeHelpers.RunClassConstructor(t.TypeHandle); return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic); })
+        .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+
     protected Play()
     {
-        foreach (Type type in typeof(GameController).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-        {
-            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
-                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            type.TypeInitializer?.Invoke(null, null);
-        }
+        foreach ((FieldInfo field, object value) in launch) field.SetValue(null, value);
         Application.persistentDataPath = Path.Combine(data, "persistent");
         Engine.Reset();
     }
