@@ -65,6 +65,12 @@ public static class Scenes
 
     public static Sprite Blank(string name) => Sprite.Create(new Texture2D(4, 4) { name = name }, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
 
+    static Transform Content(ScrollRect scroll)
+    {
+        scroll.content = (RectTransform)Make("Content", scroll.transform).transform;
+        return scroll.content;
+    }
+
     static RectTransform Item(GameObject go, int index, float height)
     {
         RectTransform rect = (RectTransform)go.transform;
@@ -122,12 +128,11 @@ public static class Scenes
         GameObject chapterPage = Hidden("ChapterPage", selected.transform, typeof(ChapterManager));
         chapterPage.GetComponent<ChapterManager>().totalStarText = Label("TotalStar", chapterPage.transform);
         ResetScrollRect chapterScroll = Make("ChapterScroll", chapterPage.transform, typeof(ScrollRect), typeof(ResetScrollRect)).GetComponent<ResetScrollRect>();
-        GameObject chapterContent = Make("Content", chapterScroll.transform);
-        chapterScroll.GetComponent<ScrollRect>().content = (RectTransform)chapterContent.transform;
+        Transform chapterContent = Content(chapterScroll.GetComponent<ScrollRect>());
         chapterScroll.chapterTransform = new RectTransform[11];
         for (int c = 1; c <= 10; c++)
         {
-            EachChapter chapter = Make("Chapter" + c, chapterContent.transform, typeof(EachChapter)).GetComponent<EachChapter>();
+            EachChapter chapter = Make("Chapter" + c, chapterContent, typeof(EachChapter)).GetComponent<EachChapter>();
             chapterScroll.chapterTransform[c - 1] = Item(chapter.gameObject, c - 1, 400);
             chapter.ChapterSreenShot = Make("ChapterImg", chapter.transform, typeof(Image), typeof(ChapterImgHandler)).GetComponent<Image>();
             Label("ChapterStar", Make("Stars", chapter.transform).transform);
@@ -140,7 +145,7 @@ public static class Scenes
             chapter.passSymbolGO = Img("PassSymbol", chapter.transform);
             chapter.StarNeeded = Label("StarNeeded", chapter.transform);
         }
-        chapterScroll.chapterTransform[10] = Item(Make("End", chapterContent.transform), 10, 400);
+        chapterScroll.chapterTransform[10] = Item(Make("End", chapterContent), 10, 400);
 
         LevelsManager levels = Hidden("LevelPage", selected.transform, typeof(LevelsManager)).GetComponent<LevelsManager>();
         levels.chapterName = Label("ChapterName", levels.transform);
@@ -148,12 +153,11 @@ public static class Scenes
         levels.passedLevelText = Label("PassedLevel", levels.transform);
         Btn("BackButton", levels.transform, pages.EnterChapterPanel);
         ResetLevelScroll levelScroll = Make("LevelScroll", levels.transform, typeof(ScrollRect), typeof(ResetLevelScroll)).GetComponent<ResetLevelScroll>();
-        GameObject levelContent = Make("Content", levelScroll.transform);
-        levelScroll.GetComponent<ScrollRect>().content = (RectTransform)levelContent.transform;
+        Transform levelContent = Content(levelScroll.GetComponent<ScrollRect>());
         levelScroll.levelsTransform = new RectTransform[10];
         for (int l = 1; l <= 10; l++)
         {
-            EachLevel tile = Make("Level" + l, levelContent.transform, typeof(EachLevel)).GetComponent<EachLevel>();
+            EachLevel tile = Make("Level" + l, levelContent, typeof(EachLevel)).GetComponent<EachLevel>();
             levelScroll.levelsTransform[l - 1] = Item(tile.gameObject, l - 1, 300);
             Make("Button", Make("Frame", tile.transform).transform, typeof(LevelClickHandler));
             Img("PassImg", tile.transform);
