@@ -22,6 +22,8 @@ public static class Host
         string scene = "Main";
         Engine.Reset();
         Scenes.screenshots = false;
+        Screen.width = 1080;
+        Screen.height = 1920;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
