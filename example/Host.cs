@@ -65,12 +65,13 @@ public static class Host
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
+        string rest = string.Join(" ", words.Skip(1));
         try
         {
             switch (words[0])
             {
                 case "show": Show(); break;
-                case "click": Click(Find(words[1])); break;
+                case "click": Click(Find(rest)); break;
                 case "draw": Draw(words.Skip(1).Select(ParsePoint).ToArray()); break;
                 case "key":
                     KeyCode key = Enum.Parse<KeyCode>(words[1], true);
@@ -85,13 +86,13 @@ public static class Host
                     Settle();
                     break;
                 case "offscreen":
-                    Engine.SendToObject(Find(words[1]), "OnBecameInvisible");
+                    Engine.SendToObject(Find(rest), "OnBecameInvisible");
                     Settle();
                     break;
                 case "wait":
                     for (int i = 0; i < Math.Round(float.Parse(words[1], Inv) * 60); i++) Settle();
                     break;
-                case "inspect": Inspect(Find(words[1])); break;
+                case "inspect": Inspect(Find(rest)); break;
                 case "set": Set(Find(words[1]), words[2], string.Join(" ", words.Skip(3))); Settle(); break;
                 case "add": Find(words[1]).AddComponent(FindType(words[2])); Settle(); break;
                 case "edit":

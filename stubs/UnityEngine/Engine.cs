@@ -98,7 +98,7 @@ namespace UnityEngine
                 foreach (MonoBehaviour mb in Behaviours().Where(b => b.started).ToArray())
                     if (mb.isActiveAndEnabled) Send(mb, message);
             foreach (Routine r in routines.ToArray())
-                if (!(r.wait is WaitForEndOfFrame) && Time.time >= r.until) Step(r);
+                if (!(r.wait is WaitForEndOfFrame) && Time.time + Time.deltaTime / 2 >= r.until) Step(r);
             foreach (Routine r in routines.ToArray())
                 if (r.wait is WaitForEndOfFrame) Step(r);
             foreach (Object obj in pendingDestroy.ToArray()) DestroyNow(obj);
@@ -141,7 +141,7 @@ namespace UnityEngine
                     return;
                 }
                 r.wait = r.body.Current;
-                r.until = Time.time + (r.wait is WaitForSeconds w ? w.seconds : Time.deltaTime / 2);
+                r.until = Time.time + (r.wait is WaitForSeconds w ? w.seconds : Time.deltaTime);
             }
             catch (Exception e)
             {
