@@ -7,7 +7,7 @@ using UnityEngine;
 public class DrawingManager : MonoBehaviour {
 
 	public List<Vector3> newVerticies = new List<Vector3> ();
-	public float minDistance = 0.1f;
+	private const float minDistance = 0.1f;
 
 	private InputHelper inputHelper = new InputHelper ();
 

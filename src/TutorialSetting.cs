@@ -10,7 +10,7 @@ public class TutorialSetting : MonoBehaviour {
 	public SpriteRenderer[] allDashed;
 	[HideInInspector]
 	public GameObject penPicture;
-	public float moveTime = 0.1f;
+	private const float moveTime = 0.1f;
 
 	public static int currentAniIndex = 0;
 

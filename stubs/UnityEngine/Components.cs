@@ -51,10 +51,7 @@ namespace UnityEngine
         public Collision2D(GameObject other) { gameObject = other; }
     }
 
-    public class Material : Object
-    {
-        public Color color = Color.white;
-    }
+    public class Material : Object { }
 
     public class Mesh : Object
     {
@@ -87,7 +84,6 @@ namespace UnityEngine
             set { Array.Resize(ref positions, value); }
         }
         public void SetPositions(Vector3[] points) => positions = (Vector3[])points.Clone();
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class AudioClip : Object { }

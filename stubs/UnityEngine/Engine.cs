@@ -151,7 +151,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message on a behaviour: the most-derived declaration only, any access, as Unity does.</summary>
-        public static void Send(MonoBehaviour mb, string message, params object[] args)
+        internal static void Send(MonoBehaviour mb, string message, params object[] args)
         {
             if (holding || mb.destroyed) return;
             Type type = mb.GetType();

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { A, D, W, S, Space }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { A, D }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
