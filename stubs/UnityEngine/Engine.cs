@@ -71,15 +71,8 @@ namespace UnityEngine
             holding = true;
             try { sceneBuilder(name); } finally { holding = false; }
             foreach (GameObject go in objects.ToArray())
-            {
                 foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
-                {
-                    if (mb.awoken || mb.destroyed || !go.activeInHierarchy) continue;
-                    mb.awoken = true;
-                    Send(mb, "Awake");
-                    if (mb.isActiveAndEnabled) Send(mb, "OnEnable");
-                }
-            }
+                    if (!mb.awoken && !mb.destroyed && go.activeInHierarchy) Wake(mb);
         }
 
         public static void Frame()
@@ -89,7 +82,6 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour mb in toStart)
                 {
-                    if (mb.started) continue;
                     mb.started = true;
                     Send(mb, "Start");
                 }
