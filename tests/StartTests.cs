@@ -29,7 +29,9 @@ public class StartTests : Play
         Start();
         Assert.Contains("PlayOneShot button", Run("click StartButton"));
         Assert.Contains("ChapterPage/TotalStar", Run("show"));
-        Assert.Contains("PlayOneShot button", Run("click TopBar/BackButton"));
+        string back = Run("click TopBar/BackButton");
+        Assert.Contains("PlayOneShot button", back);
+        Assert.DoesNotContain("Exception", back);
         string shown = Run("show");
         Assert.Contains("StartPage/PlayButton", shown);
         Assert.DoesNotContain("SelectedPage", shown);

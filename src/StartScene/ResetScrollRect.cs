@@ -37,12 +37,12 @@ namespace StartScene
             }
         }
         /// <summary>
-        /// Re-centers on the last clicked chapter so the list is in place when shown again. The
-        /// stored index must be at least 1.
+        /// Re-centers on the last clicked chapter so the list is in place when shown again. No chapter
+        /// clicked yet means chapter 1.
         /// </summary>
         void OnDisable()
         {
-            int chapterIndex = CustomPlayerPrefs.GetInt("CurrentChapterIndex");
+            int chapterIndex = CustomPlayerPrefs.GetInt("CurrentChapterIndex", 1);
             CenterToItem(chapterTransform[chapterIndex - 1]);
             if (GameDataManager.instance.isAllLevelFinish())
             {
