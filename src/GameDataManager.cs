@@ -62,22 +62,25 @@ public class GameDataManager {
 		return 0;
 	}
 
-	public int getFirstUnpassChapter () {
+	/// <summary>
+	/// The first level of the game without stars; 0 when all have stars.
+	/// </summary>
+	private int getFirstUnpassLevelInGame () {
 		for (int level = 1; level <= getLevelCount (); level++) {
 			if (!hasStars (level)) {
-				return getChapterByLevelIndex (level);
+				return level;
 			}
 		}
-		return 1;
+		return 0;
+	}
+
+	public int getFirstUnpassChapter () {
+		int level = getFirstUnpassLevelInGame ();
+		return level == 0 ? 1 : getChapterByLevelIndex (level);
 	}
 
 	public bool isAllLevelFinish () {
-		for (int level = 1; level <= getLevelCount (); level++) {
-			if (!hasStars (level)) {
-				return false;
-			}
-		}
-		return true;
+		return getFirstUnpassLevelInGame () == 0;
 	}
 
 	/// <summary>
