@@ -127,7 +127,7 @@ public class Obstacle : MonoBehaviour
 			if (preCustomObstacleSprite != sr.sprite) {
 				DestroyImmediate (gameObject.GetComponent<PolygonCollider2D> ());
 				if (sr.sprite != null) {
-					gameObject.AddComponent<PolygonCollider2D> ();
+					gameObject.AddComponent<PolygonCollider2D> ().sharedMaterial = physicsMaterial2D;
 				}
 				preCustomObstacleSprite = sr.sprite;
 			}

@@ -35,10 +35,9 @@ public class ObstacleManager : MonoBehaviour {
 		if (obstacles.ContainsKey (type)) {
 			foreach (Obstacle obstacle in obstacles [type]) {
 				Rigidbody2D rd2d = obstacle.GetComponent<Rigidbody2D> ();
-				// Returns rather than continues: one obstacle without a Rigidbody2D stops the rest
-				// of that type from being activated.
+				// An obstacle without a Rigidbody2D is skipped; the rest of that type still activate.
 				if (rd2d == null)
-					return;
+					continue;
 				rd2d.bodyType = RigidbodyType2D.Dynamic;
 			}
 		}

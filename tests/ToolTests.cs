@@ -84,7 +84,7 @@ public class ToolTests : Play
         Assert.DoesNotContain("ColliderToMesh", custom);
         custom = Run("set " + Obstacle + " Obstacle.customObstacleImg rock", "inspect " + Obstacle);
         Assert.Contains("SpriteRenderer sprite=rock", custom);
-        Assert.Contains("PolygonCollider2D", custom);
+        Assert.Contains("PolygonCollider2D sharedMaterial=obstacle", custom);
         string none = Shape("None");
         Assert.DoesNotContain("SpriteRenderer", none);
         Assert.DoesNotContain("Collider2D", none);
@@ -108,5 +108,10 @@ public class ToolTests : Play
         Run("draw 300,900 400,900 500,900 600,900");
         Assert.Contains("bodyType=Dynamic", Run("inspect " + Obstacle));
         Assert.Contains("bodyType=Dynamic", Run("inspect Character"));
+        ObstacleManager manager = ObstacleManager.instance;
+        manager.addObstacle(ObstacleType.Normal, UnityEngine.Object.FindObjectOfType<GreenObstacle>());
+        manager.addObstacle(ObstacleType.Normal, manager.obstacles[ObstacleType.Yellow].Single());
+        manager.activeObstacle(ObstacleType.Normal);
+        Assert.Contains("bodyType=Dynamic", Run("inspect " + Obstacle));
     }
 }
