@@ -27,6 +27,7 @@ public class StartTests : Play
     {
         GameDataManager.instance.setLevelForGameScene(4);
         Start();
+        Assert.NotNull(StartScene.UICanvasManager.Instance);
         Assert.Contains("PlayOneShot button", Run("click StartButton"));
         Assert.Contains("ChapterPage/TotalStar", Run("show"));
         string back = Run("click TopBar/BackButton");

@@ -10,8 +10,8 @@ namespace StartScene{
         private GameObject chapterPageGO; //章节管理界面
         private GameObject levelPageGO;//关卡管理界面
 
-        private void Awake() {
-           
+        protected override void Awake() {
+            base.Awake();
         }
 
         private void InitCallback()
