@@ -49,13 +49,14 @@ public class ScreenShotCapture : StartScene.Singleton<ScreenShotCapture>
 		this.mTexture.Apply();
 		
 		Sprite _sprite = Sprite.Create(mTexture, new Rect(0, 0, mTexture.width, mTexture.height), new Vector2(0.5f, 0.5f));
-		// captureFinish must be set before capture; it gets the full-size sprite before the
-		// texture is shrunk.
+		// captureFinish must be set before capture; it gets the full-size sprite.
 		captureFinish(_sprite);
 
-		// Scales the same texture the sprite uses, so the sprite changes too.
-		ScalePoint(this.mTexture, Screen.width / zipRate, Screen.height / zipRate);//缩放到原比例的0.25
-		byte[] _bytes = this.mTexture.EncodeToPNG();
+		// Scales a copy so the sprite keeps the full-size texture.
+		Texture2D zipTexture = new Texture2D(mTexture.width, mTexture.height, TextureFormat.RGB24, false);
+		Graphics.CopyTexture(this.mTexture, zipTexture);
+		ScalePoint(zipTexture, Screen.width / zipRate, Screen.height / zipRate);//缩放到原比例的0.25
+		byte[] _bytes = zipTexture.EncodeToPNG();
 		File.WriteAllBytes (mFileName, _bytes);
 		
 	}

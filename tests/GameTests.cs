@@ -124,11 +124,11 @@ public class GameTests : Play
     public void WonLevelsShowTheirScreenshotsOnTilesAndCards()
     {
         Enter(1);
-        int width = 0;
-        ScreenShotCapture.Instance.captureFinish = sprite => width = sprite.texture.width;
+        Sprite shot = null;
+        ScreenShotCapture.Instance.captureFinish = sprite => shot = sprite;
         ScreenShotCapture.Instance.StartScreenShot(2);
         Engine.Frame();
-        Assert.Equal(1080, width);
+        Assert.Equal(1080, shot.texture.width);
         Assert.Equal((270, 480), PngSize(2));
         Assert.Contains("Level1/Screenshot: Level_1 270x480", Run(Win, "click WinDialog/HomeButton", "show"));
         Assert.Contains("Chapter1/ChapterImg: Level_1 270x480", Run("click LevelPage/BackButton", "show"));
