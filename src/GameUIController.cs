@@ -223,6 +223,7 @@ public class GameUIController : MonoBehaviour {
 		StartScene.AudioManager.Instance.PlayAudioEffect ("button");
 
 		GameController.tutorialShowLevelIndex = -1;
+		Demo.Level.targetLevelName = null;
 	}
 
 	public void showWinDialog(){
@@ -252,7 +253,9 @@ public class GameUIController : MonoBehaviour {
 			StartScene.AudioManager.Instance.PlayAudioEffect ("button");
 
 			GameController.tutorialShowLevelIndex = -1;
+			Demo.Level.targetLevelName = null;
 		} else {
+			Demo.Level.targetLevelName = null;
 			CustomPlayerPrefs.SetInt ("CurrentChapterIndex", 1);
 			CustomPlayerPrefs.SetInt ("LoadStartSceneMode", 1);
 			SceneManager.LoadScene ("Start");
