@@ -181,10 +181,9 @@ public class GameUIController : MonoBehaviour {
 
 	private bool dealDemo(){
 		if (!string.IsNullOrEmpty (Demo.Level.targetLevelName)) {
-			string targetLevelName = string.IsNullOrEmpty (Demo.Level.targetLevelName) ? "关卡_666" : Demo.Level.targetLevelName;
 			// The name must contain '_' with text on both sides of it, or indexing sArray[1]
 			// throws.
-			string[] sArray = targetLevelName.Split (new char[1]{'_'});
+			string[] sArray = Demo.Level.targetLevelName.Split (new char[1]{'_'});
 			levelLable.text = sArray [0] + " " + sArray [1];
 			return true;
 		}
@@ -285,9 +284,7 @@ public class GameUIController : MonoBehaviour {
 				}
 			}
 
-			int needed3StarsForNextChapter = getChapterNeededStar (chapter + 1);
-
-			int neededStarForNextChapter = needed3StarsForNextChapter;
+			int neededStarForNextChapter = getChapterNeededStar (chapter + 1);
 
 			if (collectStar < neededStarForNextChapter) {
 				showToast ("收集 " + neededStarForNextChapter + " 星星解锁");
@@ -303,41 +300,41 @@ public class GameUIController : MonoBehaviour {
 	/// chapters need 0.
 	/// </summary>
 	private int getChapterNeededStar(int index){
-		int needed3Stars = 0;
+		int neededStars = 0;
 		switch (index) {
 		case 1:
-			needed3Stars = 0;
+			neededStars = 0;
 			break;
 		case 2:
-			needed3Stars = 6 * 3;
+			neededStars = 6 * 3;
 			break;
 		case 3:
-			needed3Stars = 38;
+			neededStars = 38;
 			break;
 		case 4:
-			needed3Stars = 58;
+			neededStars = 58;
 			break;
 		case 5:
-			needed3Stars = 78;
+			neededStars = 78;
 			break;
 		case 6:
-			needed3Stars = 98;
+			neededStars = 98;
 			break;
 		case 7:
-			needed3Stars = 128;
+			neededStars = 128;
 			break;
 		case 8:
-			needed3Stars = 158;
+			neededStars = 158;
 			break;
 		case 9:
-			needed3Stars = 188;
+			neededStars = 188;
 			break;
 		case 10:
-			needed3Stars = 218;
+			neededStars = 218;
 			break;
 		}
 
-		return needed3Stars;
+		return neededStars;
 	}
 
 	public void getHintViaVideoAdsInGame(){
