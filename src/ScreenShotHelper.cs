@@ -33,8 +33,8 @@ public class ScreenShotHelper : MonoBehaviour
 			// Waits 2 seconds before capture so the level can settle.
 			StartCoroutine(CoroutineHelper.StartCoroutineDelay(2, delegate
 			{
-				// For tutorial type 0 the dashed hints are hidden so they are not captured.
-				if ((int)GameController.instance.currentLevel.tutorialSetting.tutorialType == 0) {
+				// For Auto tutorials the dashed hints are hidden so they are not captured.
+				if (GameController.instance.currentLevel.tutorialSetting.tutorialType == TutorialType.Auto) {
 					foreach (SpriteRenderer item in GameController.instance.currentLevel.tutorialSetting.allDashed) {
 						item.gameObject.SetActive(false);
 					}
