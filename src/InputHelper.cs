@@ -19,9 +19,9 @@ public class InputHelper {
 
 	public void mouseInput(){
 	
-		EventSystem standaloneInputModule = EventSystem.current;
+		EventSystem eventSystem = EventSystem.current;
 		// Clicks over UI never start or continue a stroke.
-		if (standaloneInputModule != null && standaloneInputModule.IsPointerOverGameObject ()) {
+		if (eventSystem != null && eventSystem.IsPointerOverGameObject ()) {
 			return;
 		}
 

@@ -57,7 +57,7 @@ public class Level : MonoBehaviour {
 	/// </summary>
 	public void setView () {
 		float cameraRatio = 1.77f;
-		float screenRatio = (float)Screen.height / (float)Screen.width;
+		float screenRatio = (float)Screen.height / Screen.width;
 		// Taller than 16:9: orthographic size grows with the ratio, e.g. ratio 2.0 gives
 		// visualHeight 1774, size 5*1774/1920 ≈ 4.62.
 		if (screenRatio > cameraRatio) {
