@@ -12,7 +12,7 @@ namespace StartScene
         private static T _instance;
         public static T Instance { get { return _instance; } }
 
-        protected virtual void Awake()
+        void Awake()
         {
             // 将当前脚本所在的对象指定为实例
             _instance = this as T;

@@ -10,10 +10,6 @@ namespace StartScene{
         private GameObject chapterPageGO; //章节管理界面
         private GameObject levelPageGO;//关卡管理界面
 
-        protected override void Awake() {
-            base.Awake();
-        }
-
         private void InitCallback()
         {
 
